@@ -67,6 +67,7 @@ namespace DaldaDor
             _timer = new System.Timers.Timer();
             _timer.Interval = _timer_interval;
             _timer.Elapsed += new System.Timers.ElapsedEventHandler(_timer_Elapsed);
+            _timer.SynchronizingObject = this;
             
         }
         /// <summary>
@@ -176,7 +177,7 @@ namespace DaldaDor
         public bool isBusy { get { return _timer.Enabled; } }
 
         /// <summary>
-        /// No SynchronizingObject is set, so this handler runs on a thread-pool thread.
+        /// The gauge is the SynchronizingObject, so this handler runs on the UI thread.
         /// </summary>
         private void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {

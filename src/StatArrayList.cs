@@ -52,9 +52,7 @@ namespace DaldaDor
                 _sum = _sum + (int)al[i];
                 if ((int)al[i] == 0) _zeroValues += 1;
             }
-            // An empty list throws DivideByZeroException here, so callers must pass at least one
-            // value.
-            _avg = _sum / al.Count;
+            _avg = (double)_sum / al.Count;
             _minReal = _min;
             // An all-zero list would give an interval of 0. Raising the maximum to 1 makes it
             // ceil(1/nr) = 1.
@@ -110,7 +108,7 @@ namespace DaldaDor
                 _sum = _sum + (int)al[i];
                 if ((int)al[i] == 0) _zeroValues += 1;
             }
-            _avg = _sum / al.Count;
+            _avg = (double)_sum / al.Count;
             _minReal = _min;
             // Only the interval origin moves to 0, and _minReal keeps the scanned minimum for Min.
             // This must run before the interval is computed.
