@@ -285,7 +285,15 @@ namespace DaldaDor {
         protected override void OnResize(EventArgs eventargs) {
             base.OnResize(eventargs);
             // OnPaint draws through g into this bitmap, so a resize must happen before the first
-            // paint. The finished frame is copied to the screen at the end of OnPaint.
+            // paint. The finished frame is copied to the screen at the end of OnPaint. A bitmap
+            // cannot be made with no width or height, so an empty client area keeps the last one.
+            if ((ClientSize.Width == 0) || (ClientSize.Height == 0)) {
+                return;
+            }
+            if (g != null) {
+                g.Dispose();
+                tempBMP.Dispose();
+            }
             tempBMP = new Bitmap(ClientSize.Width, ClientSize.Height);
             g = Graphics.FromImage(tempBMP);
             Invalidate();
@@ -369,15 +377,20 @@ namespace DaldaDor {
                         if (vX < ((ef2.Width / 2f))) {
                             vX = (int)Math.Round((double)(ef2.Width / 2f));
                         }
-                        if (vX >= wg) {
+                        if (vX > (wg - (ef2.Width / 2f))) {
                             vX = (int)Math.Round((double)(wg - (ef2.Width / 2f)));
                         }
                         vY = vY < 0 ? 0 : vY;
                         vY = vY > hg ? hg : vY;
-                        g.DrawString(str2, fntTahoma8, new SolidBrush(ForeColor), vX, vY, sF);
+                        using (Brush foreBrush = new SolidBrush(ForeColor)) {
+                            g.DrawString(str2, fntTahoma8, foreBrush, vX, vY, sF);
+                        }
                     } else {
-                        g.FillEllipse(new SolidBrush(_ColorBuble), valX - _sizeHalf, (hg - valY) - _sizeHalf, 2 * _sizeHalf, 2 * _sizeHalf);
-                        g.DrawEllipse(new Pen(_ColorBubleBorder), valX - _sizeHalf, (hg - valY) - _sizeHalf, 2 * _sizeHalf, 2 * _sizeHalf);
+                        using (Brush bubbleBrush = new SolidBrush(_ColorBuble))
+                        using (Pen bubblePen = new Pen(_ColorBubleBorder)) {
+                            g.FillEllipse(bubbleBrush, valX - _sizeHalf, (hg - valY) - _sizeHalf, 2 * _sizeHalf, 2 * _sizeHalf);
+                            g.DrawEllipse(bubblePen, valX - _sizeHalf, (hg - valY) - _sizeHalf, 2 * _sizeHalf, 2 * _sizeHalf);
+                        }
                     }
                 }
             }
@@ -411,11 +424,13 @@ namespace DaldaDor {
                     g.DrawImageUnscaled(drawStatsBMP, 0, 0);
                 } else if ((_history.Count > 1)) {
                     g.TranslateTransform(xspace, yspace);
-                    // Clears the selection so no highlighted point or label shows through the
-                    // dimmed overlay.
+                    // DrawStats cleared the selection before this paint drew the points, so no
+                    // highlighted point or label is cached under the dimmed overlay.
                     SelectedItem = -1;
 
-                    g.FillRectangle(new SolidBrush(Color.FromArgb(128, Color.Black)), -_sizeHalf, -_sizeHalf, wg + xBar + yspace, hg + 2 * _sizeHalf + 2);
+                    using (Brush dimBrush = new SolidBrush(Color.FromArgb(128, Color.Black))) {
+                        g.FillRectangle(dimBrush, -_sizeHalf, -_sizeHalf, wg + xBar + yspace, hg + 2 * _sizeHalf + 2);
+                    }
                     for (int iii = 1; (iii <= (NR_LEVELS - 1)); iii++) {
                         y = ((iii - 1) * dy);
                         // Rows run top to bottom while fr is read in reverse, so the top bar shows
@@ -446,6 +461,8 @@ namespace DaldaDor {
                         g.FillRectangle(t, 1, (y + _statsMargin), j, (dy - (2 * _statsMargin)));
                         g.FillRectangle(t2, 1, (y + _statsMargin), j, erh);
                         g.DrawRectangle(Pens.Black, 1, (y + _statsMargin), j, (dy - (2 * _statsMargin)));
+                        t.Dispose();
+                        t2.Dispose();
                         var str = ((float)((statsArray.fr[(NR_LEVELS - 1) - iii]) * 100.0)).ToString("##0.#") + "%";
                         var sizeF = g.MeasureString(str, fntTahoma9);
                         // The percentage sits inside the bar's right end when it fits, otherwise
@@ -480,6 +497,7 @@ namespace DaldaDor {
                 // that path. It is given NR_LEVELS - 1, matching the number of bars drawn.
                 statsArray = new StatArrayList(GetHistory, NR_LEVELS - 1, true);
                 myStats = statsArray.GetStats();
+                _selected = -1;
             }
             GC.Collect();
             Invalidate();
@@ -504,6 +522,7 @@ namespace DaldaDor {
 
         private void ResetValues() {
             _values = new int[NR_VALUES + 1];
+            _totValue = 0;
             for (int i = 0; i <= (NR_VALUES - 1); i++) {
                 // -1 marks an empty slot; the paint loops draw no point, segment or side label for
                 // negative values. Empty slots still count toward min and average.

@@ -42,14 +42,18 @@ namespace DaldaDor
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             // The shadow is drawn first, one pixel down and right, so the text covers all of it
             // but its lower right edge.
-            e.Graphics.DrawString(Text, this.Font, (Brush)new SolidBrush(ShadowC), mRectShadow,fdraw);
-            e.Graphics.DrawString(Text, this.Font, (Brush)new SolidBrush(ForeColor), mRect, fdraw);         
+            using (Brush shadowBrush = new SolidBrush(ShadowC), textBrush = new SolidBrush(ForeColor))
+            {
+                e.Graphics.DrawString(Text, this.Font, shadowBrush, mRectShadow,fdraw);
+                e.Graphics.DrawString(Text, this.Font, textBrush, mRect, fdraw);
+            }
         }
         /// <summary>
         /// Evenimentul de resize
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // Both layout rectangles have the same size; only the shadow one is shifted by one
             // pixel.
             mRect = new Rectangle(0, 0, Width - 1, Height - 1);

@@ -56,6 +56,9 @@ namespace DaldaDor
             // The borders are drawn after the fill so they stay on top of it.
             e.Graphics.DrawRectangle(p, 0, 0, w, h);
             e.Graphics.DrawRectangle(Pens.White, 1, 1, w - 3, h - 3);
+            p.Dispose();
+            brush.Dispose();
+            brush1.Dispose();
         }
         /// <summary>
         /// Evenimentul de resize.

@@ -62,6 +62,10 @@ namespace DaldaDor
             // Ceiling makes nr intervals cover max - min. For example, min 10, max 95 and nr 4
             // give ceil(85/4) = 22, with intervals starting at 10, 32, 54 and 76.
             interval = (int)Math.Ceiling((double)(_max - _min) / (double)_nr);
+            // A single value, or all values equal and nonzero, give max - min = 0. An interval of 0
+            // would leave no interval to count them in, so it becomes 1.
+            if (interval == 0)
+                interval = 1;
 
             for (int i = 0; i <= al.Count - 1; i++)
             {
@@ -118,6 +122,8 @@ namespace DaldaDor
                 _max = 1;
 
             interval = (int)Math.Ceiling((double)(_max - _min) / (double)_nr);
+            if (interval == 0)
+                interval = 1;
 
             for (int i = 0; i <= al.Count - 1; i++)
             {
@@ -203,15 +209,16 @@ namespace DaldaDor
 
                 for (int i = 0; i <= _nr - 1; i++)
                 {
-                    // This finds the interval where the cumulative count reaches Count/2. The
-                    // condition implies _fa[i] > 0, so the division below cannot be by zero.
-                    if ((fr_c < Count / 2) & (fr_c + _fa[i] >= Count / 2))
+                    // This finds the interval where the cumulative count reaches (Count+1)/2, the
+                    // position n_Median below. The condition implies _fa[i] > 0, so the division
+                    // below cannot be by zero.
+                    if ((fr_c < (Count + 1) / 2) & (fr_c + _fa[i] >= (Count + 1) / 2))
                     {
                         n_Median = ((int)Count + 1) / 2;
                         n_MedianInterval = i;
                         // Grouped median: the interval start plus the share of the interval needed
                         // to reach position n_Median.
-                        mediana = _min + interval * i + interval * (n_Median - fr_c) / _fa[i];
+                        mediana = _min + interval * i + (double)interval * (n_Median - fr_c) / _fa[i];
                     }
 
                     fr_c = fr_c + _fa[i];

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using Xunit;
 
 namespace DaldaDor.Tests
@@ -43,6 +44,20 @@ namespace DaldaDor.Tests
 
             chart.HistoryCleanFirsts();
             Assert.Equal(new object[] { 5, 0 }, chart.GetHistory.ToArray());
+        }
+
+        [Fact]
+        public void Resize_ToNoHeightAndBack_KeepsDrawing()
+        {
+            var chart = new CoolChart();
+            chart.Size = new Size(400, 0);
+            chart.Size = new Size(400, 200);
+            chart.AddValue(5);
+
+            using (var bitmap = new Bitmap(400, 200))
+            {
+                chart.DrawToBitmap(bitmap, new Rectangle(0, 0, 400, 200));
+            }
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,6 +17,8 @@ namespace DaldaDor.Tests
                 form.Show();
 
                 gauge.Value = 50;
+                // The ticks run on the UI thread, so the needle waits while that thread sleeps.
+                Thread.Sleep(500);
                 Assert.True(gauge.isBusy);
                 MainFormTests.Pump(() => !gauge.isBusy);
                 gauge.Value = 0;

@@ -31,10 +31,13 @@ namespace DaldaDor.Tests
             Assert.Equal(30, stats.ModalValue);
             Assert.Equal(20.396, stats.StandardDeviation, 3);
             Assert.Equal(-0.294, stats.AsymmetryCoefficient, 3);
+
+            // The median is found in the interval that holds its position, here the only one.
+            Assert.Equal(70, new StatArrayList(new ArrayList { 70 }, 7, true).GetStats().MedianValue);
         }
 
         [Fact]
-        public void AllZeros_UseIntervalsOfOne_AndNoSkew()
+        public void AllZerosOrAllEqual_UseIntervalsOfOne_AndNoSkew()
         {
             var list = new StatArrayList(new ArrayList { 0, 0, 0 }, 4, true);
             StatArrayList.Stats stats = list.GetStats();
@@ -43,6 +46,13 @@ namespace DaldaDor.Tests
             Assert.Equal(new[] { 3, 0, 0, 0 }, list.fa);
             Assert.Equal(3, stats.ZeroValues);
             Assert.Equal(0, stats.AsymmetryCoefficient);
+
+            var single = new StatArrayList(new ArrayList { 70 }, 4);
+            Assert.Equal(1, single.IntervalSize);
+            Assert.Equal(new[] { 1, 0, 0, 0 }, single.fa);
+            var equal = new StatArrayList(new ArrayList { 70, 70, 70 }, 4, false);
+            Assert.Equal(1, equal.IntervalSize);
+            Assert.Equal(new[] { 3, 0, 0, 0 }, equal.fa);
         }
 
         [Fact]
