@@ -147,7 +147,7 @@ namespace DaldaDor {
             _totValue += Value;
             // The average divides by all NR_VALUES slots, with empty ones counting as -1 until the
             // window fills. Example: 30 readings summing 4500 give 150.
-            _avgValue = (int)Math.Round((double)(((double)_totValue) / ((double)NR_VALUES)));
+            _avgValue = (int)Math.Round((double)_totValue / NR_VALUES);
             // The selection follows its reading as everything shifts one slot left. Once it drops
             // below 0, no point matches and nothing is highlighted.
             _selected--;
@@ -188,7 +188,7 @@ namespace DaldaDor {
                 _minValue = Value;
             }
             _totValue += Value;
-            _avgValue = (int)Math.Round((double)(((double)_totValue) / ((double)NR_VALUES)));
+            _avgValue = (int)Math.Round((double)_totValue / NR_VALUES);
             _selected--;
             Invalidate();
         }
@@ -220,7 +220,7 @@ namespace DaldaDor {
                 _minValue = Value;
             }
             _totValue += Value;
-            _avgValue = (int)Math.Round((double)(((double)_totValue) / ((double)NR_VALUES)));
+            _avgValue = (int)Math.Round((double)_totValue / NR_VALUES);
             _selected--;
             while (_history.Count >= MAX_HISTORY) {
                 _history.RemoveAt(0);
@@ -253,10 +253,10 @@ namespace DaldaDor {
             // falls within half a column and half a level of a point, and the first match wins. A
             // click away from every point clears the selection.
             for (int i = 0; i <= (NR_VALUES - 1); i++) {
-                var valX = (int)((i * dx) + xspace);
+                var valX = (i * dx) + xspace;
                 var valY = (int)Math.Round(yspace + hg - ((double)_values[i] / _maxValue) * hg);
-                if ((((valX > (e.X - ((((double)dx) / 2)))) && (valX < (e.X + ((((double)dx) / 2))))) 
-                         && (valY > ((e.Y - ((((double)dy) / 2))))) && (valY < ((e.Y + ((((double)dy) / 2)))))))
+                if ((valX > e.X - dx / 2.0) && (valX < e.X + dx / 2.0)
+                         && (valY > e.Y - dy / 2.0) && (valY < e.Y + dy / 2.0))
                 {
                     _selected = i;
                     break;
@@ -270,10 +270,10 @@ namespace DaldaDor {
         /// </summary>
         private void CoolChart_MouseMove(object sender, MouseEventArgs e) {
             for (int i = 0; i <= (NR_VALUES - 1); i++) {
-                var valX = (int)((i * dx) + xspace);
+                var valX = (i * dx) + xspace;
                 var valY = (int)Math.Round(yspace + hg - ((double)_values[i] / _maxValue) * hg);
-                if ((((valX > (e.X - ((((double)dx) / 2)))) && (valX < (e.X + ((((double)dx) / 2))))) 
-                && (valY > ((e.Y - ((((double)dy) / 2))))) && (valY < ((e.Y + ((((double)dy) / 2)))))))
+                if ((valX > e.X - dx / 2.0) && (valX < e.X + dx / 2.0)
+                && (valY > e.Y - dy / 2.0) && (valY < e.Y + dy / 2.0))
                 {
                     Cursor = Cursors.Hand;
                     return;
@@ -313,14 +313,14 @@ namespace DaldaDor {
             // every column and level on a whole pixel, with the last one exactly on the grid edge.
             // Example: a 400 by 200 panel gives w 399, h 199, a first wg of 311 and hg of 154, dx
             // = round(311 / 29) = 11, dy = 22, then wg 319 and hg 154.
-            dx = (int)Math.Round((double)(((double)wg) / ((double)(NR_VALUES - 1))));
-            dy = (int)Math.Round((double)(((double)hg) / ((double)(NR_LEVELS - 1))));
+            dx = (int)Math.Round((double)wg / (NR_VALUES - 1));
+            dy = (int)Math.Round((double)hg / (NR_LEVELS - 1));
             wg = (NR_VALUES - 1) * dx;
             hg = (NR_LEVELS - 1) * dy;
             // The margins are recomputed from the snapped size. Vertical space is split evenly,
             // here (199 - 154 - 25) / 2 = 10. xspace right-aligns the grid, here 399 - 319 - 10 -
             // 8 = 62, which leaves room on the right for the level bar.
-            yspace = (int)Math.Round((double)(((h - hg) - yInfo) / 2.0));
+            yspace = (int)Math.Round((h - hg - yInfo) / 2.0);
             xspace = (w - wg - yspace) - xBar;
             for (int i = 0; i <= (NR_VALUES - 1); i++) {
                 x = (i * dx) + xspace;
@@ -333,13 +333,13 @@ namespace DaldaDor {
             for (int k = 0; k <= (NR_LEVELS - 1); k++) {
                 // Level k is labelled k / (NR_LEVELS - 1) of the current max, from 0 at the bottom
                 // line to the max at the top.
-                var str = ((int)Math.Round((double)((((double)k) / ((double)(NR_LEVELS - 1))) * _maxValue))) + " kbps";
+                var str = (int)Math.Round((double)k / (NR_LEVELS - 1) * _maxValue) + " kbps";
                 SizeF ef = g.MeasureString(str, fntTahoma8);
-                g.DrawString(str, fntTahoma8, _GridTextBrush, (float)((xspace - ef.Width) - 1f), (float)((hg + yspace) - (k * dy) - (ef.Height / 2f)));
+                g.DrawString(str, fntTahoma8, _GridTextBrush, xspace - ef.Width - 1f, hg + yspace - k * dy - ef.Height / 2f);
             }
             if (_show_avg) {
                 g.TranslateTransform(xspace, yspace);
-                var valY = (int)Math.Round((double)((((double)_avgValue) / ((double)_maxValue)) * hg));
+                var valY = (int)Math.Round((double)_avgValue / _maxValue * hg);
                 g.DrawLine(Pens.Red, 0, hg - valY, wg, hg - valY);
                 g.ResetTransform();
             }
@@ -348,9 +348,9 @@ namespace DaldaDor {
             g.TranslateTransform(xspace, yspace);
             for (int m = 1; m <= (NR_VALUES - 1); m++) {
                 valX0 = ((m - 1) * dx);
-                valY0 = (int)Math.Round((double)((((double)_values[m - 1]) / ((double)_maxValue)) * hg));
+                valY0 = (int)Math.Round((double)_values[m - 1] / _maxValue * hg);
                 valX = m * dx;
-                valY = (int)Math.Round((double)((((double)_values[m]) / ((double)_maxValue)) * hg));
+                valY = (int)Math.Round((double)_values[m] / _maxValue * hg);
                 // A segment that follows an empty slot starts at the current point, so the line
                 // never joins from the -1 placeholder. A segment into an empty slot is not drawn.
                 if (_values[m - 1] < 0) {
@@ -363,7 +363,7 @@ namespace DaldaDor {
             }
             for (int n = 0; n <= (NR_VALUES - 1); n++) {
                 valX = n * dx;
-                valY = (int)Math.Round((double)((((double)_values[n]) / ((double)_maxValue)) * hg));
+                valY = (int)Math.Round((double)_values[n] / _maxValue * hg);
                 if (_values[n] >= 0) {
                     if (_selected == n) {
                         g.FillEllipse(Brushes.Orange, valX - _sizeHalf, (hg - valY) - _sizeHalf, 2 * _sizeHalf, 2 * _sizeHalf);
@@ -371,14 +371,14 @@ namespace DaldaDor {
                         var str2 = _values[n].ToString() + " kbps";
                         SizeF ef2 = g.MeasureString(str2, fntTahoma8);
                         var vX = valX;
-                        var vY = (int)Math.Round((double)((hg - valY) - ef2.Height - _sizeHalf - 2f));
+                        var vY = (int)Math.Round(hg - valY - ef2.Height - _sizeHalf - 2f);
                         // The value label is centered on the point and clamped to stay within the
                         // grid horizontally and between 0 and hg vertically.
-                        if (vX < ((ef2.Width / 2f))) {
-                            vX = (int)Math.Round((double)(ef2.Width / 2f));
+                        if (vX < ef2.Width / 2f) {
+                            vX = (int)Math.Round(ef2.Width / 2f);
                         }
-                        if (vX > (wg - (ef2.Width / 2f))) {
-                            vX = (int)Math.Round((double)(wg - (ef2.Width / 2f)));
+                        if (vX > wg - ef2.Width / 2f) {
+                            vX = (int)Math.Round(wg - ef2.Width / 2f);
                         }
                         vY = vY < 0 ? 0 : vY;
                         vY = vY > hg ? hg : vY;
@@ -472,8 +472,8 @@ namespace DaldaDor {
                             stwd = j + 1;
                         }
                         // Black text offset 1 px under the white text acts as a shadow.
-                        g.DrawString(str, fntTahoma9, Brushes.Black, 1 + stwd, 1 + y + ((float)(((float)(dy - sizeF.Height)) / 2f)));
-                        g.DrawString(str, fntTahoma9, Brushes.White, stwd, y + ((float)(((float)(dy - sizeF.Height)) / 2f)));
+                        g.DrawString(str, fntTahoma9, Brushes.Black, 1 + stwd, 1 + y + (dy - sizeF.Height) / 2f);
+                        g.DrawString(str, fntTahoma9, Brushes.White, stwd, y + (dy - sizeF.Height) / 2f);
                     }
                     g.ResetTransform();
                     drawStatsBMP = (Bitmap)tempBMP.Clone();
@@ -535,7 +535,7 @@ namespace DaldaDor {
                 }
                 _totValue += _values[i];
             }
-            _avgValue = (int)Math.Round((double)(((double)_totValue) / ((double)NR_VALUES)));
+            _avgValue = (int)Math.Round((double)_totValue / NR_VALUES);
         }
 
         public Color ColorBackGraph {

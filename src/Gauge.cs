@@ -52,7 +52,7 @@ namespace DaldaDor
             _maxValue = 100;
             // Degrees per unit: 240 / 100 = 2.4, so the needle sweeps 240 degrees from the start
             // angle.
-            _step = (float)240 / _maxValue;
+            _step = 240f / _maxValue;
             _value = 0;
             _value_old = _value;
             _img_bg = DaldaDor.Properties.Resources.cadran;
@@ -141,12 +141,12 @@ namespace DaldaDor
                     {
                        // Longer travel gets shorter ticks. For example, 60 units give 100/60 + 1 =
                        // 2 ms, 5 units give 21 ms, and no change keeps 100 ms.
-                       _timer.Interval = (int)(_timer_interval / (_value_old - _value)) + 1;
+                       _timer.Interval = _timer_interval / (_value_old - _value) + 1;
                     }
                     else
                     {
                        if (_value_old < _value)
-                           _timer.Interval =(int) (_timer_interval / (_value - _value_old)) + 1;
+                           _timer.Interval = _timer_interval / (_value - _value_old) + 1;
                        else _timer.Interval = _timer_interval;
                     }
 

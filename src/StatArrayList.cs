@@ -61,7 +61,7 @@ namespace DaldaDor
 
             // Ceiling makes nr intervals cover max - min. For example, min 10, max 95 and nr 4
             // give ceil(85/4) = 22, with intervals starting at 10, 32, 54 and 76.
-            interval = (int)Math.Ceiling((double)(_max - _min) / (double)_nr);
+            interval = (int)Math.Ceiling((double)(_max - _min) / _nr);
             // A single value, or all values equal and nonzero, give max - min = 0. An interval of 0
             // would leave no interval to count them in, so it becomes 1.
             if (interval == 0)
@@ -121,7 +121,7 @@ namespace DaldaDor
             if (_max == 0)
                 _max = 1;
 
-            interval = (int)Math.Ceiling((double)(_max - _min) / (double)_nr);
+            interval = (int)Math.Ceiling((double)(_max - _min) / _nr);
             if (interval == 0)
                 interval = 1;
 
@@ -214,7 +214,7 @@ namespace DaldaDor
                     // below cannot be by zero.
                     if ((fr_c < (Count + 1) / 2) & (fr_c + _fa[i] >= (Count + 1) / 2))
                     {
-                        n_Median = ((int)Count + 1) / 2;
+                        n_Median = (Count + 1) / 2;
                         n_MedianInterval = i;
                         // Grouped median: the interval start plus the share of the interval needed
                         // to reach position n_Median.
@@ -225,7 +225,7 @@ namespace DaldaDor
                     fc = fc + _fr[i];
                     // Interval midpoint. For example, _min 0 and interval 25 give 12.5, 37.5, 62.5
                     // and 87.5.
-                    double centrul = _min + (double)interval * (double)(i + 0.5f);
+                    double centrul = _min + (double)interval * (i + 0.5f);
                     ponderata = ponderata + centrul * _fr[i];
                     sum_centre = sum_centre + centrul;
                     _centrul[i] = centrul;
