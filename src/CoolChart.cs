@@ -412,7 +412,6 @@ namespace DaldaDor {
                 {
                     Ts = "";
                 }     
-                SizeF smB = g.MeasureString("999999", fntTahoma9);
                 g.DrawString(Ts, fntTahoma9, Brushes.LimeGreen, wg + xBar + yspace - 1, hg + yspace + 4, fmt);
 
             g.ResetTransform();

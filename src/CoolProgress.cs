@@ -38,12 +38,11 @@ namespace DaldaDor
             int w = this.Width;
             int h = this.Height;
             int gh = h / 2;
-            int gh1 = gh ;
             // Value is a percentage. For example, width 201 and value 50 give a 100-pixel fill.
             int gw = (w - 1) * val / 100;
             
             Rectangle rect = new Rectangle(0, 0, w, gh);
-            Rectangle rect1 = new Rectangle(0, gh, w, gh1);
+            Rectangle rect1 = new Rectangle(0, gh, w, gh);
 
             // The top half fades from color1 to color2 and the bottom half fades back, so the
             // darkest band lies along the middle.
@@ -51,7 +50,7 @@ namespace DaldaDor
             LinearGradientBrush brush1 = new LinearGradientBrush(rect1, color2, color1, 90.0f);
             
             e.Graphics.FillRectangle(brush, 0, 0, gw, gh);
-            e.Graphics.FillRectangle(brush1, 0, gh, gw, gh1);
+            e.Graphics.FillRectangle(brush1, 0, gh, gw, gh);
              
             // The borders are drawn after the fill so they stay on top of it.
             e.Graphics.DrawRectangle(p, 0, 0, w, h);

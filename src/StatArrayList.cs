@@ -191,8 +191,6 @@ namespace DaldaDor
             // reflect elements added later.
             if (Count > 0)
             {
-                double vv = 0;
-                double fc = 0;
                 int fr_c = 0;
                 // Starting below any frequency makes interval 0 the first modal candidate. The
                 // strict > below keeps the earliest interval on ties.
@@ -222,7 +220,6 @@ namespace DaldaDor
                     }
 
                     fr_c = fr_c + _fa[i];
-                    fc = fc + _fr[i];
                     // Interval midpoint. For example, _min 0 and interval 25 give 12.5, 37.5, 62.5
                     // and 87.5.
                     double centrul = _min + (double)interval * (i + 0.5f);
@@ -254,8 +251,7 @@ namespace DaldaDor
                 else
                     r1 = _fa[n_Modal];
 
-                double rmf = _min + interval * n_Modal + r / (r + r1) * interval;
-                modal = rmf;
+                modal = _min + interval * n_Modal + r / (r + r1) * interval;
 
                 // Unweighted mean of the interval midpoints, so it does not depend on the counts.
                 media_arit = sum_centre / _nr;
