@@ -334,8 +334,8 @@ namespace DaldaDor {
                 // Level k is labelled k / (NR_LEVELS - 1) of the current max, from 0 at the bottom
                 // line to the max at the top.
                 var str = (int)Math.Round((double)k / (NR_LEVELS - 1) * _maxValue) + " kbps";
-                SizeF ef = g.MeasureString(str, fntTahoma8);
-                g.DrawString(str, fntTahoma8, _GridTextBrush, xspace - ef.Width - 1f, hg + yspace - k * dy - ef.Height / 2f);
+                SizeF labelSize = g.MeasureString(str, fntTahoma8);
+                g.DrawString(str, fntTahoma8, _GridTextBrush, xspace - labelSize.Width - 1f, hg + yspace - k * dy - labelSize.Height / 2f);
             }
             if (_show_avg) {
                 g.TranslateTransform(xspace, yspace);
@@ -368,22 +368,22 @@ namespace DaldaDor {
                     if (_selected == n) {
                         g.FillEllipse(Brushes.Orange, valX - _sizeHalf, (hg - valY) - _sizeHalf, 2 * _sizeHalf, 2 * _sizeHalf);
                         g.DrawEllipse(Pens.Red, (valX - _sizeHalf) - 1, (hg - valY) - _sizeHalf - 1, (2 * _sizeHalf) + 2, (2 * _sizeHalf) + 2);
-                        var str2 = _values[n].ToString() + " kbps";
-                        SizeF ef2 = g.MeasureString(str2, fntTahoma8);
+                        var valueText = _values[n].ToString() + " kbps";
+                        SizeF valueSize = g.MeasureString(valueText, fntTahoma8);
                         var vX = valX;
-                        var vY = (int)Math.Round(hg - valY - ef2.Height - _sizeHalf - 2f);
+                        var vY = (int)Math.Round(hg - valY - valueSize.Height - _sizeHalf - 2f);
                         // The value label is centered on the point and clamped to stay within the
                         // grid horizontally and between 0 and hg vertically.
-                        if (vX < ef2.Width / 2f) {
-                            vX = (int)Math.Round(ef2.Width / 2f);
+                        if (vX < valueSize.Width / 2f) {
+                            vX = (int)Math.Round(valueSize.Width / 2f);
                         }
-                        if (vX > wg - ef2.Width / 2f) {
-                            vX = (int)Math.Round(wg - ef2.Width / 2f);
+                        if (vX > wg - valueSize.Width / 2f) {
+                            vX = (int)Math.Round(wg - valueSize.Width / 2f);
                         }
                         vY = vY < 0 ? 0 : vY;
                         vY = vY > hg ? hg : vY;
                         using (Brush foreBrush = new SolidBrush(ForeColor)) {
-                            g.DrawString(str2, fntTahoma8, foreBrush, vX, vY, sF);
+                            g.DrawString(valueText, fntTahoma8, foreBrush, vX, vY, sF);
                         }
                     } else {
                         using (Brush bubbleBrush = new SolidBrush(_ColorBuble))
@@ -397,22 +397,22 @@ namespace DaldaDor {
 
             // The side bar shows the newest reading as 1 px lines every 2 px. An empty slot gives
             // zero height and a blank label.
-            int ts = _values[this.NR_VALUES - 1];
-            valY = (int)Math.Round((double)ts*this.hg/this._maxValue);
+            int newest = _values[this.NR_VALUES - 1];
+            valY = (int)Math.Round((double)newest*this.hg/this._maxValue);
             valY = valY < 0 ? 0 : valY;
 
-                for (int ii = 0; ii < valY; ii+=2)
+                for (int lineY = 0; lineY < valY; lineY+=2)
                 {
-                    g.DrawLine(Pens.Lime, this.wg + yspace / 2, this.hg - ii, this.wg + yspace / 2 + xBar, this.hg - ii);
+                    g.DrawLine(Pens.Lime, this.wg + yspace / 2, this.hg - lineY, this.wg + yspace / 2 + xBar, this.hg - lineY);
                 }
 
 
-            String Ts = ts.ToString() + "\r\nkbps";
-                if (ts < 0)
+            String newestText = newest.ToString() + "\r\nkbps";
+                if (newest < 0)
                 {
-                    Ts = "";
+                    newestText = "";
                 }     
-                g.DrawString(Ts, fntTahoma9, Brushes.LimeGreen, wg + xBar + yspace - 1, hg + yspace + 4, fmt);
+                g.DrawString(newestText, fntTahoma9, Brushes.LimeGreen, wg + xBar + yspace - 1, hg + yspace + 4, fmt);
 
             g.ResetTransform();
             // While the overlay is on, the first paint draws it into tempBMP and caches a copy.
@@ -430,49 +430,49 @@ namespace DaldaDor {
                     using (Brush dimBrush = new SolidBrush(Color.FromArgb(128, Color.Black))) {
                         g.FillRectangle(dimBrush, -_sizeHalf, -_sizeHalf, wg + xBar + yspace, hg + 2 * _sizeHalf + 2);
                     }
-                    for (int iii = 1; (iii <= (NR_LEVELS - 1)); iii++) {
-                        y = ((iii - 1) * dy);
+                    for (int row = 1; (row <= (NR_LEVELS - 1)); row++) {
+                        y = ((row - 1) * dy);
                         // Rows run top to bottom while fr is read in reverse, so the top bar shows
                         // the highest range. The entry is used as a fraction, and the * 100 and /
                         // 100 cancel: 0.25 with wg 319 gives a 79 px bar.
-                        int j = (int)(((statsArray.fr[(NR_LEVELS - 1) - iii]) * 100.0 * wg) / 100);
-                        if (j == wg) {
-                            j -= 2;
+                        int barWidth = (int)(((statsArray.fr[(NR_LEVELS - 1) - row]) * 100.0 * wg) / 100);
+                        if (barWidth == wg) {
+                            barWidth -= 2;
                         }
                         Color start, end;
                         // With 8 levels, rows 1 to 4 are green, 5 and 6 yellow, and row 7, the
                         // lowest range, red.
-                        if (iii <= ((NR_LEVELS / 2))) {
+                        if (row <= ((NR_LEVELS / 2))) {
                             start = Color.LimeGreen;
                             end = Color.ForestGreen;
                         } else {
                             start = Color.Yellow;
                             end = Color.DarkOrange;
                         }
-                        if (iii == (NR_LEVELS - 1)) {
+                        if (row == (NR_LEVELS - 1)) {
                             start = Color.Red;
                             end = Color.DarkRed;
                         }
-                        int erh = 4;
-                        var t2 = new LinearGradientBrush(new Point(0, 0), new Point(0, erh), start, Color.FromArgb(128, Color.White));
-                        var t = new LinearGradientBrush(new Point(0, 0), new Point(0, dy), Color.FromArgb(220, start), Color.FromArgb(255, end));
+                        int glossHeight = 4;
+                        var glossBrush = new LinearGradientBrush(new Point(0, 0), new Point(0, glossHeight), start, Color.FromArgb(128, Color.White));
+                        var barBrush = new LinearGradientBrush(new Point(0, 0), new Point(0, dy), Color.FromArgb(220, start), Color.FromArgb(255, end));
 
-                        g.FillRectangle(t, 1, (y + _statsMargin), j, (dy - (2 * _statsMargin)));
-                        g.FillRectangle(t2, 1, (y + _statsMargin), j, erh);
-                        g.DrawRectangle(Pens.Black, 1, (y + _statsMargin), j, (dy - (2 * _statsMargin)));
-                        t.Dispose();
-                        t2.Dispose();
-                        var str = ((float)((statsArray.fr[(NR_LEVELS - 1) - iii]) * 100.0)).ToString("##0.#") + "%";
+                        g.FillRectangle(barBrush, 1, (y + _statsMargin), barWidth, (dy - (2 * _statsMargin)));
+                        g.FillRectangle(glossBrush, 1, (y + _statsMargin), barWidth, glossHeight);
+                        g.DrawRectangle(Pens.Black, 1, (y + _statsMargin), barWidth, (dy - (2 * _statsMargin)));
+                        barBrush.Dispose();
+                        glossBrush.Dispose();
+                        var str = ((float)((statsArray.fr[(NR_LEVELS - 1) - row]) * 100.0)).ToString("##0.#") + "%";
                         var sizeF = g.MeasureString(str, fntTahoma9);
                         // The percentage sits inside the bar's right end when it fits, otherwise
                         // just right of a short bar.
-                        var stwd = j - sizeF.Width;
-                        if (stwd < 0) {
-                            stwd = j + 1;
+                        var textX = barWidth - sizeF.Width;
+                        if (textX < 0) {
+                            textX = barWidth + 1;
                         }
                         // Black text offset 1 px under the white text acts as a shadow.
-                        g.DrawString(str, fntTahoma9, Brushes.Black, 1 + stwd, 1 + y + (dy - sizeF.Height) / 2f);
-                        g.DrawString(str, fntTahoma9, Brushes.White, stwd, y + (dy - sizeF.Height) / 2f);
+                        g.DrawString(str, fntTahoma9, Brushes.Black, 1 + textX, 1 + y + (dy - sizeF.Height) / 2f);
+                        g.DrawString(str, fntTahoma9, Brushes.White, textX, y + (dy - sizeF.Height) / 2f);
                     }
                     g.ResetTransform();
                     drawStatsBMP = (Bitmap)tempBMP.Clone();
