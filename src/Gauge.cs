@@ -29,8 +29,8 @@ namespace DaldaDor
         private int _offsetX;
         private int _offsetY;
 
-        private int w;
-        private int h;
+        private int _pivotX;
+        private int _pivotY;
 
 
         private System.Timers.Timer _timer;
@@ -80,41 +80,41 @@ namespace DaldaDor
 
             g.DrawImage(_img_bg, 0, 0, Width, Height);
 
-            w = Width / 2 + _offsetX;
-            h = Height / 2 + _offsetY;
+            _pivotX = Width / 2 + _offsetX;
+            _pivotY = Height / 2 + _offsetY;
 
-            g.TranslateTransform(w, h);
+            g.TranslateTransform(_pivotX, _pivotY);
             // Translating first makes the rotation pivot on the dial centre plus offset. The
             // needle image is drawn along +y from the pivot, hence the 180-degree correction.
             g.RotateTransform(_angle - 180);
 
-            int offsetx = -2, offsety = -2;
+            int shadowOffsetX = -2, shadowOffsetY = -2;
 
             // This nudges the shadow per 30-degree sector. The -2, -2 values remain only for
             // angles outside 0 to 360.
-            if (_angle < 30) { offsetx = 1; offsety = 1; }
-            if (_angle >= 30 && _angle < 60) { offsetx = 2; offsety = 1; }
-            if (_angle >= 60 && _angle < 90) { offsetx = 3; offsety = -1; }
-            if (_angle >= 90 && _angle < 120) { offsetx = 2; offsety = -1; }
-            if (_angle >= 120 && _angle < 150) { offsetx = 2; offsety = -1; }
-            if (_angle >= 150 && _angle < 180) { offsetx = 0; offsety = 0; }
-            if (_angle >= 180 && _angle < 210) { offsetx = 0; offsety = 0; }
-            if (_angle >= 210 && _angle < 240) { offsetx = 0; offsety = 0; }
-            if (_angle >= 240 && _angle < 270) { offsetx = -3; offsety = 1; }
-            if (_angle >= 270 && _angle < 300) { offsetx = -2; offsety = 1; }
-            if (_angle >= 300 && _angle < 330) { offsetx = -1; offsety = 1; }
-            if (_angle >= 330 && _angle < 360) { offsetx = 1; offsety = 1; }
+            if (_angle < 30) { shadowOffsetX = 1; shadowOffsetY = 1; }
+            if (_angle >= 30 && _angle < 60) { shadowOffsetX = 2; shadowOffsetY = 1; }
+            if (_angle >= 60 && _angle < 90) { shadowOffsetX = 3; shadowOffsetY = -1; }
+            if (_angle >= 90 && _angle < 120) { shadowOffsetX = 2; shadowOffsetY = -1; }
+            if (_angle >= 120 && _angle < 150) { shadowOffsetX = 2; shadowOffsetY = -1; }
+            if (_angle >= 150 && _angle < 180) { shadowOffsetX = 0; shadowOffsetY = 0; }
+            if (_angle >= 180 && _angle < 210) { shadowOffsetX = 0; shadowOffsetY = 0; }
+            if (_angle >= 210 && _angle < 240) { shadowOffsetX = 0; shadowOffsetY = 0; }
+            if (_angle >= 240 && _angle < 270) { shadowOffsetX = -3; shadowOffsetY = 1; }
+            if (_angle >= 270 && _angle < 300) { shadowOffsetX = -2; shadowOffsetY = 1; }
+            if (_angle >= 300 && _angle < 330) { shadowOffsetX = -1; shadowOffsetY = 1; }
+            if (_angle >= 330 && _angle < 360) { shadowOffsetX = 1; shadowOffsetY = 1; }
 
             int ac_w = _img_ac.Width / 2;
             if (_showShadow)
-                g.DrawImage(_img_ac_shadow, -ac_w - offsetx, -offsety, ac_w * 2, _ac_height);
+                g.DrawImage(_img_ac_shadow, -ac_w - shadowOffsetX, -shadowOffsetY, ac_w * 2, _ac_height);
             g.DrawImage(_img_ac, -ac_w, 0, ac_w * 2, _ac_height);
 
             g.ResetTransform();
             
             // The cap is drawn with a fresh transform so it does not rotate with the needle. It is
             // centred using its width for both axes.
-            g.TranslateTransform(w, h);
+            g.TranslateTransform(_pivotX, _pivotY);
 
             int capac_w = _img_capac.Width / 2;
             g.DrawImageUnscaled(_img_capac, -capac_w, -capac_w, capac_w * 2, capac_w * 2);
