@@ -69,12 +69,12 @@ namespace DaldaDor
 
             for (int i = 0; i <= al.Count - 1; i++)
             {
-                int t = (int) Math.Floor((double)((int)al[i] - _min) / interval);
+                int index = (int) Math.Floor((double)((int)al[i] - _min) / interval);
                 // The maximum falls one past the last interval when max - min is a multiple of the
                 // interval. For example, min 0, max 100 and nr 4 give 100/25 = 4, which is clamped
                 // to 3.
-                if (t > _nr - 1) t = _nr - 1;
-                _fa[t] = _fa[t] + 1;
+                if (index > _nr - 1) index = _nr - 1;
+                _fa[index] = _fa[index] + 1;
                                
             }
             for (int i = 0; i <= _nr - 1; i++)
@@ -127,9 +127,9 @@ namespace DaldaDor
 
             for (int i = 0; i <= al.Count - 1; i++)
             {
-                int t = (int)Math.Floor((double)((int)al[i] - _min) / interval);
-                if (t > _nr - 1) t = _nr - 1;
-                _fa[t] = _fa[t] + 1;
+                int index = (int)Math.Floor((double)((int)al[i] - _min) / interval);
+                if (index > _nr - 1) index = _nr - 1;
+                _fa[index] = _fa[index] + 1;
 
             }
             for (int i = 0; i <= _nr - 1; i++)
@@ -194,7 +194,7 @@ namespace DaldaDor
                 int fr_c = 0;
                 // Starting below any frequency makes interval 0 the first modal candidate. The
                 // strict > below keeps the earliest interval on ties.
-                double sum_fr = -1;
+                double max_fr = -1;
                 double media_arit = 0;
                 int n_Median = 0;
                 double ponderata = 0;
@@ -226,9 +226,9 @@ namespace DaldaDor
                     ponderata = ponderata + centrul * _fr[i];
                     sum_centre = sum_centre + centrul;
                     _centrul[i] = centrul;
-                    if (_fr[i] > sum_fr)
+                    if (_fr[i] > max_fr)
                     {
-                        sum_fr = _fr[i];
+                        max_fr = _fr[i];
                         modal = centrul;
                         n_Modal = i;
                     }
@@ -236,22 +236,22 @@ namespace DaldaDor
 
 
                 // Modal Refine
-                double r;
+                double d1;
                 // Refines the mode as start + d1/(d1+d2) * interval, where d1 and d2 are the
                 // differences to the previous and next interval counts. A missing neighbour counts
                 // as frequency 0.
                 if (n_Modal > 0)
-                    r = _fa[n_Modal] - _fa[n_Modal - 1];
+                    d1 = _fa[n_Modal] - _fa[n_Modal - 1];
                 else
-                    r = _fa[n_Modal];
+                    d1 = _fa[n_Modal];
 
-                double r1;
+                double d2;
                 if (n_Modal < _nr - 1)
-                    r1 = _fa[n_Modal] - _fa[n_Modal + 1];
+                    d2 = _fa[n_Modal] - _fa[n_Modal + 1];
                 else
-                    r1 = _fa[n_Modal];
+                    d2 = _fa[n_Modal];
 
-                modal = _min + interval * n_Modal + r / (r + r1) * interval;
+                modal = _min + interval * n_Modal + d1 / (d1 + d2) * interval;
 
                 // Unweighted mean of the interval midpoints, so it does not depend on the counts.
                 media_arit = sum_centre / _nr;
