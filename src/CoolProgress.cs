@@ -34,30 +34,30 @@ namespace DaldaDor
         {
             base.OnPaint(e);
                         
-            Pen p = new Pen(Color.Silver, 2.0f);
+            Pen borderPen = new Pen(Color.Silver, 2.0f);
             int w = this.Width;
             int h = this.Height;
             int gh = h / 2;
             // Value is a percentage. For example, width 201 and value 50 give a 100-pixel fill.
             int gw = (w - 1) * val / 100;
             
-            Rectangle rect = new Rectangle(0, 0, w, gh);
-            Rectangle rect1 = new Rectangle(0, gh, w, gh);
+            Rectangle topRect = new Rectangle(0, 0, w, gh);
+            Rectangle bottomRect = new Rectangle(0, gh, w, gh);
 
             // The top half fades from color1 to color2 and the bottom half fades back, so the
             // darkest band lies along the middle.
-            LinearGradientBrush brush = new LinearGradientBrush(rect, color1, color2, 90.0f);
-            LinearGradientBrush brush1 = new LinearGradientBrush(rect1, color2, color1, 90.0f);
+            LinearGradientBrush topBrush = new LinearGradientBrush(topRect, color1, color2, 90.0f);
+            LinearGradientBrush bottomBrush = new LinearGradientBrush(bottomRect, color2, color1, 90.0f);
             
-            e.Graphics.FillRectangle(brush, 0, 0, gw, gh);
-            e.Graphics.FillRectangle(brush1, 0, gh, gw, gh);
+            e.Graphics.FillRectangle(topBrush, 0, 0, gw, gh);
+            e.Graphics.FillRectangle(bottomBrush, 0, gh, gw, gh);
              
             // The borders are drawn after the fill so they stay on top of it.
-            e.Graphics.DrawRectangle(p, 0, 0, w, h);
+            e.Graphics.DrawRectangle(borderPen, 0, 0, w, h);
             e.Graphics.DrawRectangle(Pens.White, 1, 1, w - 3, h - 3);
-            p.Dispose();
-            brush.Dispose();
-            brush1.Dispose();
+            borderPen.Dispose();
+            topBrush.Dispose();
+            bottomBrush.Dispose();
         }
         /// <summary>
         /// Evenimentul de resize.
