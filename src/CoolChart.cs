@@ -58,8 +58,8 @@ namespace DaldaDor {
         private Graphics g;
         private Font fntTahoma8;
         private Font fntTahoma9;
-        private StringFormat fmt;
-        private StringFormat sF;
+        private StringFormat rightFormat;
+        private StringFormat centerFormat;
         private Pen penLine;
 
         public delegate void StatsProgressEventHandler(int progress);
@@ -72,10 +72,10 @@ namespace DaldaDor {
             SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             SetStyle(ControlStyles.ResizeRedraw, true);
 
-            sF = new StringFormat {
+            centerFormat = new StringFormat {
                 Alignment = StringAlignment.Center
             };
-            fmt = new StringFormat {
+            rightFormat = new StringFormat {
                 Alignment = StringAlignment.Far, LineAlignment = StringAlignment.Center
             };
 
@@ -383,7 +383,7 @@ namespace DaldaDor {
                         vY = vY < 0 ? 0 : vY;
                         vY = vY > hg ? hg : vY;
                         using (Brush foreBrush = new SolidBrush(ForeColor)) {
-                            g.DrawString(valueText, fntTahoma8, foreBrush, vX, vY, sF);
+                            g.DrawString(valueText, fntTahoma8, foreBrush, vX, vY, centerFormat);
                         }
                     } else {
                         using (Brush bubbleBrush = new SolidBrush(_ColorBuble))
@@ -412,7 +412,7 @@ namespace DaldaDor {
                 {
                     newestText = "";
                 }     
-                g.DrawString(newestText, fntTahoma9, Brushes.LimeGreen, wg + xBar + yspace - 1, hg + yspace + 4, fmt);
+                g.DrawString(newestText, fntTahoma9, Brushes.LimeGreen, wg + xBar + yspace - 1, hg + yspace + 4, rightFormat);
 
             g.ResetTransform();
             // While the overlay is on, the first paint draws it into tempBMP and caches a copy.
